@@ -20,7 +20,7 @@ namespace TrackIt.Business.Dashboard
 	/// processing to the secure delegator.
 	/// </summary>
     [System.Diagnostics.DebuggerNonUserCode()]
-    public class DashboardInterceptor : Dashboard
+    public class DashboardLocal : Dashboard
     {
         private IDashboardSecureDelegator _secureDelegator;				/// SecureDelegator that handles the security checking and processing delegation
         private AbstractDashboardObserver _observer;					/// Link to the observer (likely one that performs logging.
