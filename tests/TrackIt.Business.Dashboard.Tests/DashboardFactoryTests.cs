@@ -17,6 +17,8 @@ namespace TrackIt.Business.Dashboard.Tests
             Dashboard dashboard = DashboardFactory.GetInstance(new SecurityCredentials(), "localhost", 8080);
 
             Assert.IsType<DashboardLocal>(dashboard);
+            Assert.Equal(ComponentInstanceType.Local, dashboard.GetInstanceInformation().InstanceType);
+            Assert.Equal("Dashboard", DashboardFactory.GetInstanceInformation().ComponentName);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace TrackIt.Business.Dashboard
     [System.Diagnostics.DebuggerNonUserCode()]
     public class DashboardLocal : Dashboard
     {
-        private IDashboardSecureDelegator _secureDelegator;				/// SecureDelegator that handles the security checking and processing delegation
+        private IDashboardSecureDelegator _secureDelegator = new DashboardSecureDelegator();				/// SecureDelegator that handles the security checking and processing delegation
         private AbstractDashboardObserver _observer;					/// Link to the observer (likely one that performs logging.
         private SecurityCredentials _credentials = null;				/// Client Credentials passed on to the secure delegator.
 
