@@ -23,8 +23,6 @@ namespace TrackIt.Core.DataAccess
 
         public DBSession(DbConnection connection) { _connection = connection; }
 
-        public DbConnection Connection { get { return _connection; } }
-
         /// <summary>Runs a query; its rows are the first table of the DataSet.</summary>
         public DataSet ExecuteQuery(String sql)
         {

@@ -27,8 +27,6 @@ namespace TrackIt.Framework.ErrorHandling
 
         protected ErrorCode(String code) { _code = code; }
 
-        public String Code { get { return _code; } }
-
         /// <summary>The message of the DefaultErrorMessage attribute on the field that holds this code.</summary>
         public String DefaultErrorMessage
         {
@@ -42,8 +40,6 @@ namespace TrackIt.Framework.ErrorHandling
                 return _code;
             }
         }
-
-        public override String ToString() { return _code; }
     }
 
     /// <summary>

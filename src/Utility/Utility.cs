@@ -6,27 +6,21 @@ namespace TrackIt.Utility.CodeGeneration
     [AttributeUsage(AttributeTargets.Class)]
     public class ComponentTypeAttribute : Attribute
     {
-        private String _type;
-        public ComponentTypeAttribute(String type) { _type = type; }
-        public String Type { get { return _type; } }
+        public ComponentTypeAttribute(String type) {}
     }
 
     /// <summary>Marks the name of a component class.</summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class ComponentNameAttribute : Attribute
     {
-        private String _name;
-        public ComponentNameAttribute(String name) { _name = name; }
-        public String Name { get { return _name; } }
+        public ComponentNameAttribute(String name) {}
     }
 
     /// <summary>Marks the kind of a component method, such as "visible".</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class ComponentMethodTypeAttribute : Attribute
     {
-        private String _methodType;
-        public ComponentMethodTypeAttribute(String methodType) { _methodType = methodType; }
-        public String MethodType { get { return _methodType; } }
+        public ComponentMethodTypeAttribute(String methodType) {}
     }
 }
 

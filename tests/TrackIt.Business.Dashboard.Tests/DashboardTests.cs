@@ -168,12 +168,15 @@ namespace TrackIt.Business.Dashboard.Tests
         }
 
         [Fact]
-        public void AnalysisDataSetGivesEachMeasureInTheTimePeriodOfTheView()
+        public void AnalysisDataSetGivesEachMeasureInItsTimePeriod()
         {
             Analysis analysis = new Analysis { TableName = "WorkOrderMart", GroupByFields = "Technician",
                 Measures = _dashboard.GetDashboardViewDefinition("WorkOrderMart").Measures,
                 TimePeriod = new TimeSlice(TrackIt.Core.BOM.Dashboard.TimeSlice.Today) };
 
+            Assert.Equal("Ann|2|5;Bob|1|1;Cid|1|5;Dan|1|1", Rows(_dashboard.GetAnalysisDataSet(_session, analysis)));
+            analysis.TableName = "WorkOrder";
+            analysis.TimeDimension = "OpenDate";
             Assert.Equal("Ann|2|5;Bob|1|1;Cid|1|5;Dan|1|1", Rows(_dashboard.GetAnalysisDataSet(_session, analysis)));
         }
 
