@@ -71,6 +71,13 @@ namespace TrackIt.Framework.ErrorHandling
 
         protected BaseException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            _errorCode = (ErrorCode)info.GetValue("ErrorCode", typeof(ErrorCode));
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", _errorCode, typeof(ErrorCode));
         }
 
         public ErrorCode ErrorCode { get { return _errorCode; } }

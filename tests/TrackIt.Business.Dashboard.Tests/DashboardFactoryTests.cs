@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
 using TrackIt.Core.Configuration;
 using TrackIt.Core.Credential;
 using TrackIt.Framework.Component;
@@ -30,6 +32,13 @@ namespace TrackIt.Business.Dashboard.Tests
             Assert.Equal("Argument ids cannot be null or empty.", exception.Message);
             Assert.Same(DashboardErrorCode.NullOrEmptyArgument, exception.ErrorCode);
             Assert.Same(cause, exception.InnerException);
+
+            SerializationInfo info = new SerializationInfo(typeof(DashboardException), new FormatterConverter());
+            exception.GetObjectData(info, new StreamingContext());
+            object[] arguments = { info, new StreamingContext() };
+            DashboardException copy = (DashboardException)Activator.CreateInstance(typeof(DashboardException), BindingFlags.NonPublic | BindingFlags.Instance, null, arguments, null);
+            Assert.Equal(exception.Message, copy.Message);
+            Assert.Same(DashboardErrorCode.NullOrEmptyArgument, copy.ErrorCode);
         }
 
         [Fact]
