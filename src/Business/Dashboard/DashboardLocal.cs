@@ -59,50 +59,42 @@ namespace TrackIt.Business.Dashboard
 
 		public override DataSet GetChartDataSet(DBSession session, Chart chart)
 		{
-			DataSet dataSet = this.SecureDelegator.GetChartDataSet(_credentials, session, chart);
-			return dataSet;
+			return this.SecureDelegator.GetChartDataSet(_credentials, session, chart);
 		}
 
 		public override DataSet GetChartDataSet(DBSession session, string timeSlice, string timeDimension, string tableName, string query)
 		{
-			DataSet dataSet = this.SecureDelegator.GetChartDataSet(_credentials, session, timeSlice, timeDimension, tableName, query);
-			return dataSet;
+			return this.SecureDelegator.GetChartDataSet(_credentials, session, timeSlice, timeDimension, tableName, query);
 		}
 		
         public override DataSet GetAnalysisDataSet(DBSession session, Analysis analysis)
         {
-            DataSet dataSet = this.SecureDelegator.GetAnalysisDataSet(_credentials, session, analysis);
-            return dataSet;
+            return this.SecureDelegator.GetAnalysisDataSet(_credentials, session, analysis);
         }
 
         public override DataSet GetDrillAcrossDataSet(DBSession session, String tableName, String primaryKey, IdCollection ids)
         {
-            DataSet dataSet = this.SecureDelegator.GetDrillAcrossDataSet(_credentials, session, tableName, primaryKey, ids);
-            return dataSet;
+            return this.SecureDelegator.GetDrillAcrossDataSet(_credentials, session, tableName, primaryKey, ids);
         }
 
         public override GridViewCollection GetChartViews(DBSession session, int technicianId)
         {
-            GridViewCollection collection = this.SecureDelegator.GetChartViews(_credentials, session, technicianId);
-            return collection;
+            return this.SecureDelegator.GetChartViews(_credentials, session, technicianId);
         }
 
         public override GridView GetChartView(DBSession session, int id)
         {
-            GridView view = this.SecureDelegator.GetChartView(_credentials, session, id);
-            return view;
+            return this.SecureDelegator.GetChartView(_credentials, session, id);
         }
 
         public override DashboardViewDefinition GetDashboardViewDefinition(String dashboardViewName)
         {
-            DashboardViewDefinition definition = this.SecureDelegator.GetDashboardViewDefinition(_credentials, dashboardViewName);
-            return definition;
+            return this.SecureDelegator.GetDashboardViewDefinition(_credentials, dashboardViewName);
         }
 
         public override TimeSliceCollection GetTimeSlices()
         {
-            TimeSliceCollection collection = this.SecureDelegator.GetTimeSlices(_credentials);
-            return collection;
+            return this.SecureDelegator.GetTimeSlices(_credentials);
         }
         
         public override void RecalcDataMart(DBSession session, int recalcThresholdInMinutes)

@@ -29,7 +29,7 @@ namespace TrackIt.Business.Dashboard
         DataSet GetDrillAcrossDataSet(SecurityCredentials credentials, DBSession session, String tableName, String primaryKey, IdCollection ids);
         GridViewCollection GetChartViews(SecurityCredentials credentials, DBSession session, int technicianId);
         GridView GetChartView(SecurityCredentials credentials, DBSession session, int id);
-        TrackIt.Core.BOM.Dashboard.DashboardViewDefinition GetDashboardViewDefinition(SecurityCredentials credentials, String dashboardViewName);
+        DashboardViewDefinition GetDashboardViewDefinition(SecurityCredentials credentials, String dashboardViewName);
         TimeSliceCollection GetTimeSlices(SecurityCredentials credentials);
 		void RecalcDataMart(SecurityCredentials credentials, DBSession session, int recalcThresholdInMinutes);
 		void LoadValuesForDimension(SecurityCredentials credentials, DBSession session, Dimension dimension);
@@ -86,7 +86,7 @@ namespace TrackIt.Business.Dashboard
             return Authorize(credentials).GetChartView(session, id);
         }
 
-        public TrackIt.Core.BOM.Dashboard.DashboardViewDefinition GetDashboardViewDefinition(SecurityCredentials credentials, String dashboardViewName)
+        public DashboardViewDefinition GetDashboardViewDefinition(SecurityCredentials credentials, String dashboardViewName)
         {
             return Authorize(credentials).GetDashboardViewDefinition(dashboardViewName);
         }
