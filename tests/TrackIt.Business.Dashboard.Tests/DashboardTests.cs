@@ -15,7 +15,7 @@ using Xunit;
 
 namespace TrackIt.Business.Dashboard.Tests
 {
-    /// <summary>Each job of the Dashboard, through the factory, on an in-memory database of a few rows.</summary>
+    /// <summary>Each call of the Dashboard, through the factory, on an in-memory database of a few rows.</summary>
     public class DashboardTests : IDisposable
     {
         private static readonly String Today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
